@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace CyveBex
+{
+    public partial class App : Application
+    {
+    }
+}

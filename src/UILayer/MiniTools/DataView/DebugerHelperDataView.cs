@@ -1,0 +1,333 @@
+using CyveBex.GlobalClass;
+using CyveBex.UILayer.MiniTools.Data;
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq.Expressions;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows;
+
+namespace CyveBex.UILayer.MiniTools.DataView
+{
+    /// <summary>
+    /// View model for the controller debug tool. Every property reads and writes a field of the
+    /// single DebugerHelperData instance, so the model holds all state and this class only raises
+    /// change notifications.
+    /// </summary>
+    internal class DebugerHelperDataView : CommunityToolkit.Mvvm.ComponentModel.ObservableObject
+    {
+        private readonly Dictionary<string, Action> BtnTrgEventDic;
+
+        private readonly DebugerHelperData DataModel_model = new DebugerHelperData();
+        public ushort Adress
+        {
+            get { return DataModel_model.Adress; }
+            set { SetProperty(ref DataModel_model.Adress, value); }
+        }
+
+        public int DataTypeIndex
+        {
+            get { return DataModel_model.DataTypeIndex; }
+            set { SetProperty(ref DataModel_model.DataTypeIndex, value); }
+        }
+
+        public System.Collections.Generic.List<string> DataTypeList
+        {
+            get { return DataModel_model.DataTypeList; }
+            set { SetProperty(ref DataModel_model.DataTypeList, value); }
+        }
+
+        public dynamic Data
+        {
+            get { return DataModel_model.Data; }
+            set { SetProperty(ref DataModel_model.Data, value); }
+        }
+        public bool IsWriteCMD
+        {
+            get { return DataModel_model.IsWriteCMD; }
+            set { SetProperty(ref DataModel_model.IsWriteCMD, value); }
+        }
+
+        public int TickInterval
+        {
+            get { return DataModel_model.TickInterval; }
+            set { SetProperty(ref DataModel_model.TickInterval, value); }
+        }
+
+        public bool IsContinuationSend
+        {
+            get { return DataModel_model.IsContinuationSend; }
+            set { SetProperty(ref DataModel_model.IsContinuationSend, value); }
+        }
+        public bool IsHexShowMsg
+        {
+            get { return DataModel_model.IsHexShowMsg; }
+            set { SetProperty(ref DataModel_model.IsHexShowMsg, value); }
+        }
+        public BindingList<MessageInfoType> WaitTransList
+        {
+            get { return DataModel_model.WaitTransList; }
+            set { SetProperty(ref DataModel_model.WaitTransList, value); }
+        }
+        public int WaitTransListSelectIdx
+        {
+            get { return DataModel_model.WaitTransListSelectIdx; }
+            set { SetProperty(ref DataModel_model.WaitTransListSelectIdx, value); }
+        }
+
+        public int TxCount
+        {
+            get { return DataModel_model.TxCount; }
+            set { SetProperty(ref DataModel_model.TxCount, value); }
+        }
+        public int RxCount
+        {
+            get { return DataModel_model.TxCount; }
+            set { SetProperty(ref DataModel_model.TxCount, value); }
+        }
+
+        public CommunityToolkit.Mvvm.Input.RelayCommand<string> ButtonCommnd
+        {
+            get { return DataModel_model.ButtonCommnd; }
+            set { SetProperty(ref DataModel_model.ButtonCommnd, value); }
+        }
+
+        public BindingList<ChatInfoModel> ChatInfos
+        {
+            get
+            {
+                return DataModel_model.ChatInfos;
+            }
+            set
+            {
+                SetProperty(ref DataModel_model.ChatInfos, value);
+            }
+        }
+
+        /// <summary>
+        /// Set once per instance and used as SenderId on every chat entry, so all requests from
+        /// this tool share one sender identity.
+        /// </summary>
+        private readonly string _id = Guid.NewGuid().ToString();
+
+        public DebugerHelperDataView()
+        {
+            // Keys must match the CommandParameter strings bound in the view exactly. A button
+            // whose parameter is not listed here does nothing.
+            BtnTrgEventDic = new Dictionary<string, Action>
+            {
+               {"发送",StartSendSingleMessage },
+               {"停止",StopSendSingleMessage},
+               {"加入列表",Add2WaitList },
+               {"移出列表",Remove4WaitList},
+               {"清空列表",ClearWaitList},
+               {"发送列表",StartSendWaitListCycle},
+               {"发送选中",SendSelectSendMessage},
+               {"清空对话",ClearChatInfoList},
+            };
+
+            ButtonCommnd = new CommunityToolkit.Mvvm.Input.RelayCommand<string>((param) => {
+                // A null or unknown parameter is ignored.
+                if (param != null && BtnTrgEventDic.TryGetValue(param, out Action? theEvent))
+                {
+                    theEvent?.Invoke();
+                }
+            });
+
+        }
+
+        private void ClearWaitList()
+        {
+            WaitTransList.Clear();
+        }
+
+        private void SendSelectSendMessage()
+        {
+            try
+            {
+                Task.Run(() =>
+                {
+                    // An index of -1 means no row is selected, and an empty list leaves nothing to
+                    // send.
+                    if (WaitTransListSelectIdx >= 0 && WaitTransList.Count > 0)
+                    {
+                        var TheMessage = WaitTransList[WaitTransListSelectIdx];
+                        // Compares against the same "写" text that Add2WaitList stores, so only
+                        // that exact value is sent as a write. Any other value is sent as a read.
+                        if (string.Equals(TheMessage.IsWrite, "写"))
+                        {
+                            DebugWriteCMDMessage(TheMessage);
+                        }
+                        else
+                        {
+                            DebugReadCMDMessage(TheMessage);
+                        }
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                HandyControl.Controls.MessageBox.Error(ex.Message, "Exception");
+            }
+        }
+        private void StopSendSingleMessage()
+        {
+            IsContinuationSend = false;
+        }
+        private void Remove4WaitList()
+        {
+            // -1 means no row is selected, so there is nothing to remove.
+            if (WaitTransListSelectIdx >= 0)
+            {
+                WaitTransList.RemoveAt(WaitTransListSelectIdx);
+            }
+        }
+        private void StartSendWaitListCycle()
+        {
+            try
+            {
+                Task.Run(() =>
+                {
+                    // Makes a single pass over the queue in list order, waiting TickInterval
+                    // milliseconds after each entry, including the last one.
+                    foreach (var TheMessage in WaitTransList)
+                    {
+                        if (string.Equals(TheMessage.IsWrite, "写"))
+                        {
+
+                            DebugWriteCMDMessage(TheMessage);
+                        }
+                        else
+                        {
+                            DebugReadCMDMessage(TheMessage);
+                        }
+                        Thread.Sleep(TickInterval);
+                    }
+                });
+            }
+            catch (Exception ex)
+            {
+                HandyControl.Controls.MessageBox.Error(ex.Message, "Exception");
+            }
+        }
+        private void Add2WaitList()
+        {
+            // Captures the current address, data, data type and direction as one queue entry.
+            // Later edits to the input fields do not change entries already queued.
+            MessageInfoType TheMessge = new MessageInfoType
+            {
+                ParamAdr = Adress,
+                IsWrite = IsWriteCMD ? "写" : "读",
+                WriteData = Data,
+                DataType = DataTypeList[DataTypeIndex]
+            };
+            WaitTransList.Add(TheMessge);
+        }
+
+        private void StartSendSingleMessage()
+        {
+            try
+            {
+                Task.Run(() =>
+                {
+                    // Address, data and type are captured once when sending starts. Edits made
+                    // during a repeated send do not reach the device until sending is restarted.
+                    MessageInfoType TheMessge = new MessageInfoType
+                    {
+                        ParamAdr = Adress,
+                        IsWrite = IsWriteCMD ? "写" : "读",
+                        WriteData = Data,
+                        DataType = DataTypeList[DataTypeIndex]
+                    };
+                    // do/while always sends at least once, even when repeat is off. The flag is
+                    // checked after each sleep, so Stop takes effect only after the current
+                    // request and one more TickInterval.
+                    do
+                    {
+                        // The direction is read live from IsWriteCMD on each pass, not taken from
+                        // the captured entry.
+                        if (IsWriteCMD)
+                        {
+                            DebugWriteCMDMessage(TheMessge);
+
+                        }
+                        else
+                        {
+                            DebugReadCMDMessage(TheMessge);
+                        }
+                        Thread.Sleep(TickInterval);
+                    } while (IsContinuationSend);
+                });
+            }
+            catch (Exception ex)
+            {
+                HandyControl.Controls.MessageBox.Error(ex.Message, "Exception");
+            }
+        }
+
+        private void ClearChatInfoList()
+        {
+            TxCount = 0;
+            RxCount = 0;
+            ChatInfos.Clear();
+        }
+
+        private void DebugWriteCMDMessage(CyveBex.UILayer.MiniTools.Data.MessageInfoType msg)
+        {
+            string strResult;
+            ChatInfoModel info = new ChatInfoModel()
+            {
+                Message = "写入地址:" + msg.ParamAdr + "写入数据:" + msg.WriteData.ToString(),
+                SenderId = _id,
+                Type = HandyControl.Data.ChatMessageType.String,
+                Role = HandyControl.Data.ChatRoleType.Sender
+            };
+            // These methods run on a Task.Run thread, while ChatInfos is bound to the UI. Changes
+            // to it must be marshalled to the dispatcher thread.
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ChatInfos.Add(info);
+            });
+            // The 500 argument is passed to the protocol call as its timeout. A false result is
+            // shown to the user as no response.
+            strResult = (SystemClass.SelsavanPowerProtocol.WriteData2Device(msg.ParamAdr, msg.DataType, msg.WriteData, 500) ? "写入成功!" : "无响应,请检查硬件连接!");
+
+            // The reply is written into the same ChatInfoModel object already added above, and
+            // that object is then added again with the receiver role.
+            info.Message = "控制器回复:" + strResult;
+            info.Role = HandyControl.Data.ChatRoleType.Receiver;
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ChatInfos.Add(info);
+            });
+        }
+
+        private void DebugReadCMDMessage(CyveBex.UILayer.MiniTools.Data.MessageInfoType msg)
+        {
+            var info = new ChatInfoModel()
+            {
+                Message = "读取地址:" + msg.ParamAdr,
+                SenderId = _id,
+                Type = HandyControl.Data.ChatMessageType.String,
+                Role = HandyControl.Data.ChatRoleType.Sender
+            };
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ChatInfos.Add(info);
+            });
+            // Blocks this worker thread for up to the 500 timeout while waiting for the reply.
+            var recmsg = SystemClass.SelsavanPowerProtocol.ReadData4Device(msg.ParamAdr, msg.DataType, 500);
+            // A null result is treated as no reply from the controller. Any other value is shown
+            // using its ToString output.
+            string strResult = recmsg == null ? "无响应,请检查硬件连接!" : recmsg.ToString();
+            info.Message = "控制器回复:" + strResult;
+            info.Role = HandyControl.Data.ChatRoleType.Receiver;
+
+            Application.Current.Dispatcher.Invoke(() =>
+            {
+                ChatInfos.Add(info);
+            });
+        }
+    }
+}

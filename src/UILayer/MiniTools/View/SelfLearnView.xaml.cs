@@ -1,0 +1,20 @@
+using System.IO.Ports;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace CyveBex.UILayer.MiniTools.View
+{
+    /// <summary>
+    /// SelfLearnView.xaml 的交互逻辑
+    /// </summary>
+    public partial class SelfLearnView : Page
+    {
+        /// <summary>
+        /// Code-behind only loads the XAML layout.
+        /// </summary>
+        public SelfLearnView()
+        {
+            InitializeComponent();
+        }
+    }
+}
