@@ -67,7 +67,7 @@ internal class SELSAVANCommClassicProtocol
                         data.Add(tmpdata);
                     }
                 } while (frames-- > 0);
-                // Stop once at least 3 bytes are collected, so the ack check can read index 3.
+                // Stop once at least 3 bytes are collected, so the ack check can read index 2.
                 // Fewer bytes can still arrive if the reply is short.
                 if (receivedDataLength >= 3)
                     break;
@@ -91,10 +91,10 @@ internal class SELSAVANCommClassicProtocol
                 // frame.
                 var datas = dataCollect.ToArray();
                 // The first two reply bytes are the echoed address, little-endian and masked to 13
-                // bits. Byte 3 must be 0 for the write to count as acknowledged.
+                // bits. Byte 3 (index 2) must be 0 for the write to count as acknowledged.
                 if (datas != null)
                     if ((UInt16)((UInt16)(datas[0] | (UInt16)(datas[1] << 8)) & 0x1FFF) == adr)
-                        if ((datas[3] == 0))
+                        if ((datas[2] == 0))
                         {
                             result = true;
                         }
@@ -171,7 +171,7 @@ internal class SELSAVANCommClassicProtocol
 
                 var datas = dataCollect.ToArray();
                 if (datas != null)
-                    if ((UInt16)(datas[0] | (UInt16)(datas[1] << 8) & 0x7F) == adr)
+                    if ((UInt16)((datas[0] | (datas[1] << 8)) & 0x7FFF) == adr)
                     {
                         // 去除地址
                         byte[] responseData = new byte[datas.Length - 2];
@@ -194,7 +194,7 @@ internal class SELSAVANCommClassicProtocol
         return null;
     }
 
-    public bool WriteData2Device(UInt16 Adr, string Type, object Data,int WaitTimeMs)
+    public bool WriteData2Device(UInt16 Adr, string Type, object Data,int WaitTimeMs = 100)
     {
         try
         {
@@ -236,7 +236,7 @@ internal class SELSAVANCommClassicProtocol
         return false;
     }
 
-    public object ReadData4Device(UInt16 Adr, string Type,int WaitTimeMs)
+    public dynamic ReadData4Device(UInt16 Adr, string Type,int WaitTimeMs = 100)
     { 
         try
         { 

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.IO.Ports;
 using System.Linq;
 using System.Timers;
+using Timer = System.Timers.Timer;
 
 namespace CyveBex.UILayer.CommInfo.Data
 {

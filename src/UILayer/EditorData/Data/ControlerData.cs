@@ -1,6 +1,6 @@
 using CommunityToolkit.Mvvm.ComponentModel;
 using CyveBex.SELSAVANControl.DataView;
-using CyveBex.GlobalClass.SystemClass;
+using CyveBex.GlobalClass;
 using System.ComponentModel;
 
 namespace CyveBex.UILayer.EditorData.Data

@@ -8,12 +8,9 @@ using System.Windows.Controls;
 
 using System.ComponentModel;
 
-using CyveBex.UILayer.Page;
-using DralaVik.MSpeedCommucation;
 
 using CommunityToolkit.Mvvm.Input;
 
-using CyveBex.UILayer.TShape;
 using CyveBex.GlobalClass;
 
 namespace CyveBex.UILayer.EditorData.Data

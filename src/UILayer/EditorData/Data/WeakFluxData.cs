@@ -1,4 +1,3 @@
-using HandyControl.Tools;
 using CyveBex.SELSAVANControl.DataView;
 using System.Windows;
 

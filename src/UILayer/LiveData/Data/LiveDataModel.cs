@@ -1,9 +1,7 @@
 using CommunityToolkit.Mvvm.Input;
-using CyveBex.SELSAVANControl.DataCommunication;
 using CyveBex.SELSAVANControl.DataView;
 using CyveBex.GlobalClass;
-using CyveBex.GlobalClass.Language;
-using CyveBex.GlobalClass.SystemClass;
+using static CyveBex.GlobalClass.SystemClass;
 using System.ComponentModel;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,5 +1,4 @@
 using Microsoft.Win32;
-using MSpeed.SelsavanPowerLib;
 using CyveBex.GlobalClass;
 using CyveBex.UILayer.MiniTools.Data;
 using System;

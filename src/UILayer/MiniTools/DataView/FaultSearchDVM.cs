@@ -1,5 +1,4 @@
 using HandyControl.Controls;
-using MSpeed.SelsavanPowerLib;
 using CyveBex.GlobalClass;
 using CyveBex.UILayer.MiniTools.Data;
 using System;

@@ -8,7 +8,6 @@ using System.Windows;
 using HandyControl.Controls;
 using System.Windows.Documents;
 using CyveBex.UILayer.MiniTools.Data;
-using MSpeed.SelsavanPowerLib;
 using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using MessageBox = HandyControl.Controls.MessageBox;

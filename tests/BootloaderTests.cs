@@ -1,0 +1,63 @@
+using CyveBex.ThirdParty;
+using Xunit;
+
+namespace MSpeed.Tests;
+
+public class BootloaderTests
+{
+    private static ushort Crc16(byte[] data)
+    {
+        int crc = 0xFFFF;
+        foreach (byte b in data)
+        {
+            crc ^= b;
+            for (int bit = 0; bit < 8; bit++)
+            {
+                crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1;
+            }
+        }
+        return (ushort)crc;
+    }
+
+    [Fact]
+    public void UpgradeSequenceProgramsOneSectorAndJumpsBack()
+    {
+        using var bench = new Bench();
+        var port = bench.Port;
+        // Joined as UpgradeDataView joins it to DebugPort.
+        var boot = new SELSAVANCommClassicProtocol();
+        boot.MessageTransmitEvent += new SELSAVANCommClassicProtocol.MessageTransmitDelegate(port.SendData);
+        boot.MessageReciveEvent += new SELSAVANCommClassicProtocol.MessageReciveDelegate(port.ReadData);
+        boot.MessagePacksGetEvent += new SELSAVANCommClassicProtocol.MessagePacksGet(port.GetRxPackageSize);
+
+        bench.Protocol.StopAnalyseTask();
+        Assert.False(boot.WriteData2Device(0x00, "U8", (byte)1));
+        bench.Protocol.StartAnalyseTask();
+
+        Assert.True(bench.Protocol.WriteData2Device(0x02, "U8", (byte)1));
+        bench.Protocol.StopAnalyseTask();
+        port.ClearBuffer();
+        Assert.True(boot.WriteData2Device(0x00, "U8", (byte)1));
+        Assert.Equal((ushort)0xEF76, (ushort)boot.ReadData4Device(0x00, "U16"));
+        Assert.Equal("MC72V-80A", ((string)boot.ReadData4Device(0x0B, "STRING")).TrimEnd('\0'));
+
+        byte[] sector = new byte[2048];
+        new Random(7).NextBytes(sector);
+        Assert.True(boot.WriteData2Device(0x05, "I32", 2048, 2000));
+        Assert.True(boot.WriteData2Device(0x06, "U8", (byte)0, 1000));
+        for (int offset = 0; offset < sector.Length; offset += 256)
+        {
+            Assert.True(boot.WriteData2Device((ushort)(offset + 20), "ARRAY", sector[offset..(offset + 256)], 1000));
+        }
+        ushort crc = Crc16(sector);
+        Assert.False(boot.WriteData2Device(0x07, "U16", (ushort)(crc ^ 1), 1000));
+        Assert.False(boot.WriteData2Device(0x08, "U16", (byte)1, 1000));
+        Assert.True(boot.WriteData2Device(0x07, "U16", crc, 1000));
+        Assert.True(boot.WriteData2Device(0x08, "U16", (byte)1, 1000));
+        Assert.Equal(sector, bench.Device.ProgramImage);
+        Assert.True(boot.WriteData2Device(0x09, "U8", (byte)0xFF, 1000));
+
+        bench.Protocol.StartAnalyseTask();
+        Assert.Equal((ushort)1893, (ushort)bench.Protocol.ReadData4Device(534, "U16"));
+    }
+}
