@@ -37,9 +37,6 @@ namespace CyveBex
             this.Close();
         }   
         
-        /// <summary>
-        /// Not wired in the shown MainWindow.xaml.
-        /// </summary>
         private void MinWindowButton_Click(object sender, RoutedEventArgs e) {
             this.WindowState = WindowState.Minimized;
         }
@@ -48,6 +45,10 @@ namespace CyveBex
             this.WindowState = this.WindowState == WindowState.Maximized ? WindowState.Normal : WindowState.Maximized;
         }
         
+        private void FaultSearchButton_Click(object sender, RoutedEventArgs e) {
+            new UILayer.MiniTools.View.FaultSearchView { Owner = this }.Show();
+        }
+
         /// <summary>
         /// Only a press inside the 80-pixel title row, up to 1020 pixels across, starts a window
         /// drag.
