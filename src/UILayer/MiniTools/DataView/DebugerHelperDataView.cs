@@ -83,8 +83,8 @@ namespace CyveBex.UILayer.MiniTools.DataView
         }
         public int RxCount
         {
-            get { return DataModel_model.TxCount; }
-            set { SetProperty(ref DataModel_model.TxCount, value); }
+            get { return DataModel_model.RxCount; }
+            set { SetProperty(ref DataModel_model.RxCount, value); }
         }
 
         public CommunityToolkit.Mvvm.Input.RelayCommand<string> ButtonCommnd

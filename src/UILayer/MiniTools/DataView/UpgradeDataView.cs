@@ -115,6 +115,8 @@ namespace CyveBex.UILayer.MiniTools.DataView
                 // belongs to a loaded pack.
                 UpgradePack = ElfReader.ReadElf(openFileDialog.FileName, 2048, 256) ?? throw new Exception("应用数据异常");
                 FirmwarePath = openFileDialog.FileName;
+                FirmwareVersion = ElfReader.Version;
+                FirmwareDescription = ElfReader.ProductDescription;
             }
         }
 

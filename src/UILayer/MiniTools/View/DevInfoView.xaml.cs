@@ -1,3 +1,4 @@
+using CyveBex.UILayer.MiniTools.DataView;
 using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
@@ -10,11 +11,12 @@ namespace CyveBex.UILayer.MiniTools.View
     public partial class DevInfoView : Page
     {
         /// <summary>
-        /// Code-behind only loads the XAML layout.
+        /// Code-behind loads the XAML layout; showing the page reads the device information.
         /// </summary>
         public DevInfoView()
         {
             InitializeComponent();
+            Loaded += ((DevInfoDataView)DataContext).DevInfoLoad;
         }
     }
 }
