@@ -92,6 +92,29 @@ public class ProtocolTests
     }
 
     [Fact]
+    public void SelfLearningStepsToDoneWithTheSavedDirection()
+    {
+        using var bench = new Bench();
+        var p = bench.Protocol;
+        // The sequence of SelfLearnDataView: direction, save, reset, start, poll the state.
+        Assert.True(p.WriteData2Device(0x041d, "U8", (byte)0, 500));
+        Assert.True(p.WriteData2Device(0x0000, "U8", (byte)1, 500));
+        Assert.True(p.WriteData2Device(2, "U8", (byte)1, 500));
+        Assert.Equal((byte)0, (byte)p.ReadData4Device(160, "U8", 500));
+        Assert.True(p.WriteData2Device(159, "U8", (byte)1, 500));
+        var states = new List<byte>();
+        var watch = System.Diagnostics.Stopwatch.StartNew();
+        while ((states.Count == 0 || states[^1] < 5) && watch.Elapsed < TimeSpan.FromSeconds(6))
+        {
+            states.Add((byte)p.ReadData4Device(160, "U8", 500));
+            Thread.Sleep(200);
+        }
+        Assert.Equal(5, states[^1]);
+        Assert.Equal(states.OrderBy(s => s), states);
+        Assert.Equal((byte)0, (byte)p.ReadData4Device(0x041d, "U8"));
+    }
+
+    [Fact]
     public void FramesSplitOverChunksMergedInOneAndAmidNoiseAreCut()
     {
         // Everything the stand-in sends is re-cut into 3-byte chunks behind a corrupted frame and stray bytes,
