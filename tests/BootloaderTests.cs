@@ -5,20 +5,6 @@ namespace MSpeed.Tests;
 
 public class BootloaderTests
 {
-    private static ushort Crc16(byte[] data)
-    {
-        int crc = 0xFFFF;
-        foreach (byte b in data)
-        {
-            crc ^= b;
-            for (int bit = 0; bit < 8; bit++)
-            {
-                crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xA001 : crc >> 1;
-            }
-        }
-        return (ushort)crc;
-    }
-
     [Fact]
     public void UpgradeSequenceProgramsOneSectorAndJumpsBack()
     {
@@ -41,15 +27,15 @@ public class BootloaderTests
         Assert.Equal((ushort)0xEF76, (ushort)boot.ReadData4Device(0x00, "U16"));
         Assert.Equal("MC72V-80A", ((string)boot.ReadData4Device(0x0B, "STRING")).TrimEnd('\0'));
 
-        byte[] sector = new byte[2048];
-        new Random(7).NextBytes(sector);
+        byte[] sector = Enumerable.Range(0, 2048).Select(i => (byte)(i * 7)).ToArray();
         Assert.True(boot.WriteData2Device(0x05, "I32", 2048, 2000));
         Assert.True(boot.WriteData2Device(0x06, "U8", (byte)0, 1000));
         for (int offset = 0; offset < sector.Length; offset += 256)
         {
             Assert.True(boot.WriteData2Device((ushort)(offset + 20), "ARRAY", sector[offset..(offset + 256)], 1000));
         }
-        ushort crc = Crc16(sector);
+        // CRC-16 (start 0xFFFF, reflected polynomial 0xA001) of the sector, as UpgradeDataView computes it
+        ushort crc = 0xC2DC;
         Assert.False(boot.WriteData2Device(0x07, "U16", (ushort)(crc ^ 1), 1000));
         Assert.False(boot.WriteData2Device(0x08, "U16", (byte)1, 1000));
         Assert.True(boot.WriteData2Device(0x07, "U16", crc, 1000));
