@@ -215,9 +215,7 @@ public class Controller : IDisposable
     {
         if (AppInfo.TryGetValue(adr, out byte[] info))
         {
-            byte[] value = new byte[count];
-            Array.Copy(info, value, Math.Min(count, info.Length));
-            return value;
+            return Fit(info, count);
         }
         if (adr + count > Memory.Length)
         {
@@ -228,6 +226,16 @@ public class Controller : IDisposable
             Memory[adr] = LearnState();
         }
         return Memory[adr..(adr + count)];
+    }
+
+    /// <summary>
+    /// 按请求的字节数截断或补零
+    /// </summary>
+    private static byte[] Fit(byte[] info, int count)
+    {
+        byte[] value = new byte[count];
+        Array.Copy(info, value, Math.Min(count, info.Length));
+        return value;
     }
 
     private byte LearnState()
@@ -333,9 +341,7 @@ public class Controller : IDisposable
             Log($"boot read {adr}");
             if (BootInfo.TryGetValue(adr, out byte[] info))
             {
-                byte[] value = new byte[frame[2]];
-                Array.Copy(info, value, Math.Min(value.Length, info.Length));
-                Send([frame[0], frame[1], .. value]);
+                Send([frame[0], frame[1], .. Fit(info, frame[2])]);
             }
             return;
         }
