@@ -55,6 +55,16 @@ public class ProtocolTests
     }
 
     [Fact]
+    public void StringWrittenIntoTheParameterAreaIsReadBack()
+    {
+        using var bench = new Bench();
+        var p = bench.Protocol;
+        // 调试助手 hands the TextBox text in as Data
+        Assert.True(p.WriteData2Device(1000, "STRING", "AB", 500));
+        Assert.StartsWith("AB", (string)p.ReadData4Device(1000, "STRING", 500));
+    }
+
+    [Fact]
     public void LiveSequenceStreamsExactlyTheConfiguredChannelsAndStopIsAnswered()
     {
         using var bench = new Bench();

@@ -212,7 +212,7 @@ internal class SELSAVANCommClassicProtocol
                     "U32" => BitConverter.GetBytes(Convert.ToUInt32(Data)),
                     "I32" => BitConverter.GetBytes(Convert.ToInt32(Data)),
                     "FLOAT" => BitConverter.GetBytes(Convert.ToInt16(Data)),
-                    "STRING" => BitConverter.GetBytes((dynamic)Data),
+                    "STRING" => Encoding.Default.GetBytes(Convert.ToString(Data)),
                     "ARRAY" => Data,
                     _ => throw new NotImplementedException()
                 };
