@@ -91,7 +91,7 @@ internal class SELSAVANCommClassicProtocol
                 // frame.
                 var datas = dataCollect.ToArray();
                 // The first two reply bytes are the echoed address, little-endian and masked to 13
-                // bits. Byte 3 must be 0 for the write to count as acknowledged.
+                // bits. The status byte at index 2 must be 0 for the write to count as acknowledged.
                 if (datas != null)
                     if ((UInt16)((UInt16)(datas[0] | (UInt16)(datas[1] << 8)) & 0x1FFF) == adr)
                         if ((datas[2] == 0))
