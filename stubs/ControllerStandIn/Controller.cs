@@ -82,11 +82,11 @@ public class Controller : IDisposable
         uint factoryTime = 1735689600; // 2025-01-01
         AppInfo = new()
         {
-            [4] = Text16("HW-V1.2"),
-            [5] = Text16("SW-V2.3.1"),
-            [6] = Text16("MC72V-80A"),
-            [7] = Text16("BOOT-V1.0"),
-            [9] = Text16("80A"),
+            [4] = Encoding.ASCII.GetBytes("HW-V1.2"),
+            [5] = Encoding.ASCII.GetBytes("SW-V2.3.1"),
+            [6] = Encoding.ASCII.GetBytes("MC72V-80A"),
+            [7] = Encoding.ASCII.GetBytes("BOOT-V1.0"),
+            [9] = Encoding.ASCII.GetBytes("80A"),
             [10] = BitConverter.GetBytes(factoryTime),
         };
         BootInfo = new()
@@ -105,13 +105,6 @@ public class Controller : IDisposable
                 Tick();
             }
         }) { IsBackground = true }.Start();
-    }
-
-    private static byte[] Text16(string text)
-    {
-        byte[] data = new byte[16];
-        Encoding.ASCII.GetBytes(text).CopyTo(data, 0);
-        return data;
     }
 
     public void Dispose()
