@@ -26,6 +26,26 @@ public class BootloaderTests
         Assert.True(boot.WriteData2Device(0x00, "U8", (byte)1));
         Assert.Equal((ushort)0xEF76, (ushort)boot.ReadData4Device(0x00, "U16"));
         Assert.Equal("MC72V-80A", ((string)boot.ReadData4Device(0x0B, "STRING")).TrimEnd('\0'));
+        // DataReceived may hand a reply over in pieces: here each reply arrives 2 bytes per poll.
+        var split = new SELSAVANCommClassicProtocol();
+        var pending = new Queue<byte[]>();
+        var arrived = new Queue<byte[]>();
+        split.MessageTransmitEvent += new SELSAVANCommClassicProtocol.MessageTransmitDelegate(port.SendData);
+        split.MessageReciveEvent += (out byte[] data) => arrived.TryDequeue(out data);
+        split.MessagePacksGetEvent += () =>
+        {
+            while (port.ReadData(out byte[] data))
+            {
+                data.Chunk(2).ToList().ForEach(pending.Enqueue);
+            }
+            if (pending.Count > 0)
+            {
+                arrived.Enqueue(pending.Dequeue());
+            }
+            return arrived.Count;
+        };
+        Assert.Equal("BOOT-V1.0", ((string)split.ReadData4Device(0x03, "STRING")).TrimEnd('\0'));
+        Assert.Equal(1735689600u, (uint)split.ReadData4Device(0x04, "U32"));
 
         byte[] sector = Enumerable.Range(0, 2048).Select(i => (byte)(i * 7)).ToArray();
         Assert.True(boot.WriteData2Device(0x05, "I32", 2048, 2000));

@@ -122,8 +122,8 @@ internal class SELSAVANCommClassicProtocol
             List<byte[]> data;
             data = new();
             var receivedDataLength = 0;
-            // This is the minimum number of bytes collected before waiting stops. FLOAT values
-            // travel as 16-bit integers.
+            // This is the number of value bytes the request asks for; waiting stops once they and
+            // the 2 echoed address bytes are collected. FLOAT values travel as 16-bit integers.
             int responseDataCount = type switch
             {
                 "U8" => 1,
@@ -133,7 +133,7 @@ internal class SELSAVANCommClassicProtocol
                 "U32" => 4,
                 "I32" => 4,
                 "FLOAT" => 2,
-                "STRING" => 4,
+                "STRING" => 16,
                 "ARRAY" => 4,
                 _ => throw new NotImplementedException()
             };
@@ -154,7 +154,7 @@ internal class SELSAVANCommClassicProtocol
                         data.Add(response);
                     }
                 } while (frames-- > 0);
-                if (receivedDataLength >= responseDataCount)
+                if (receivedDataLength >= responseDataCount + 2)
                     break;
             }
             if (data.Count > 0 && WaitTimeMs > 0)
