@@ -95,8 +95,8 @@ public class ProtocolTests
     {
         using var bench = new Bench();
         var p = bench.Protocol;
-        string[] texts = new ushort[] { 4, 5, 6, 7, 9 }.Select(adr => ((string)p.ReadData4Device(adr, "STRING", 50)).TrimEnd('\0')).ToArray();
-        Assert.Equal(new[] { "HW-V1.2", "SW-V2.3.1", "MC72V-80A", "BOOT-V1.0", "80A" }, texts);
+        string[] texts = new ushort[] { 4, 5, 6, 7, 8, 9 }.Select(adr => ((string)p.ReadData4Device(adr, "STRING", 50)).TrimEnd('\0')).ToArray();
+        Assert.Equal(new[] { "HW-V1.2", "SW-V2.3.1", "MC72V-80A", "BOOT-V1.0", "3000W", "80A" }, texts);
         uint seconds = p.ReadData4Device(10, "U32", 150);
         Assert.Equal(new DateTime(2025, 1, 1), DateTime.UnixEpoch.AddSeconds(seconds));
     }

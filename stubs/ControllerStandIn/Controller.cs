@@ -86,6 +86,7 @@ public class Controller : IDisposable
             [5] = Encoding.ASCII.GetBytes("SW-V2.3.1"),
             [6] = Encoding.ASCII.GetBytes("MC72V-80A"),
             [7] = Encoding.ASCII.GetBytes("BOOT-V1.0"),
+            [8] = Encoding.ASCII.GetBytes("3000W"),
             [9] = Encoding.ASCII.GetBytes("80A"),
             [10] = BitConverter.GetBytes(factoryTime),
         };

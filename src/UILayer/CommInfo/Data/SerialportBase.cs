@@ -46,11 +46,10 @@ namespace CyveBex.UILayer.CommInfo.Data
         {
             // Message text is upload then download joined by '$', e.g. 120 bytes in and 40 out
             // gives "120$40".
-            string Context = UploadByteSpd.ToString() + "$" + DownloadByteSpd.ToString();
+            // Each counter is read and reset in one step, so bytes counted meanwhile on the port
+            // threads fall into the next interval instead of being lost.
+            string Context = Interlocked.Exchange(ref UploadByteSpd, 0).ToString() + "$" + Interlocked.Exchange(ref DownloadByteSpd, 0).ToString();
             WeakReferenceMessenger.Default.Send(Context, "ComLoad");
-            // Reset after sending so each tick reports only the last interval.
-            DownloadByteSpd = 0;
-            UploadByteSpd = 0;
         }
         /// <summary>
         /// 打开电脑串口
@@ -67,7 +66,9 @@ namespace CyveBex.UILayer.CommInfo.Data
             {
                 // Reopening with new settings requires closing first; the pause gives the driver
                 // time to release the port.
+                SPort.DataReceived -= SPort_DataReceived;
                 SPort.Close();
+                this.IsOpen = false;
                 System.Threading.Thread.Sleep(100);
             }
             SPort.PortName = Name;
@@ -81,8 +82,8 @@ namespace CyveBex.UILayer.CommInfo.Data
             if (SPort.IsOpen)
             {
                 this.IsOpen = true;
-                // The handler is attached only after a successful open; CloseSerialPort detaches
-                // it, keeping one subscription per open.
+                // The handler is attached only after a successful open; CloseSerialPort and a
+                // reopen detach it, keeping one subscription per open.
                 SPort.DataReceived += SPort_DataReceived;
                 UpDownTimer.Start();
             }
@@ -103,7 +104,7 @@ namespace CyveBex.UILayer.CommInfo.Data
                     byte[] rxData = new byte[numBytes];
                     SPort.Read(rxData, 0, numBytes);//将数据读出加入队列
                     // Incoming bytes are counted as upload.
-                    this.UploadByteSpd += numBytes;
+                    Interlocked.Add(ref this.UploadByteSpd, numBytes);
                     SerialPortRxQueue.Enqueue(rxData);
                 }
                 catch (Exception ex)
@@ -154,7 +155,7 @@ namespace CyveBex.UILayer.CommInfo.Data
                 if (SPort.IsOpen)
                 {
                     // Outgoing bytes are counted as download.
-                    this.DownloadByteSpd += data.Length;
+                    Interlocked.Add(ref this.DownloadByteSpd, data.Length);
                     SPort.Write(data, 0, data.Length);
                 }
             }

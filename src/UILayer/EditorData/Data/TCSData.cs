@@ -12,9 +12,8 @@ namespace CyveBex.UILayer.EditorData.Data
 {
     /// <summary>
     /// Traction control entries. The three U32 thresholds sit four addresses apart at 1101, 1105
-    /// and 1109, and TCSEnable at 1116 follows them. TCSAccThrold reuses the name "起步阈值", so it
-    /// shows the same label as TCSStartThrold. TCSEnable labels follow SystemClass.LanguageSelect,
-    /// and an unknown language throws when the class is built.
+    /// and 1109, and TCSEnable at 1116 follows them. TCSEnable labels follow
+    /// SystemClass.LanguageSelect, and an unknown language throws when the class is built.
     /// </summary>
     class TCSData
     {
@@ -61,7 +60,7 @@ namespace CyveBex.UILayer.EditorData.Data
         /// </summary>
         public CJNC_DataViewModel TCSAccThrold = new CJNC_DataViewModel
         {
-            Name = "起步阈值",
+            Name = "加速阈值",
             Adress = 1105,
             ValueMax = 1000000,
             ValueMin = 10,

@@ -319,9 +319,9 @@ namespace CyveBex.UILayer.LiveData.DataView
                     // This runs on a pool thread. The binding gets the change notification from a
                     // background thread.
                     LoadingVisable = Visibility.Hidden;
-                    // This polls until CancleFlag is set by the unload handler.
-                    // RealTimeDataRefreshShow is async void and is not awaited, so each call runs
-                    // synchronously up to its first await. It only sleeps when the queue is empty.
+                    // This polls until CancleFlag is set by the unload handler. Each call of
+                    // RealTimeDataRefreshShow finishes before the next, so fault lists are built in
+                    // frame order. It only sleeps when the queue is empty.
                     do
                     {
                         RealTimeDataRefreshShow();
@@ -366,11 +366,12 @@ namespace CyveBex.UILayer.LiveData.DataView
 
         public async void LiveDataViewUnLoad(object sender, RoutedEventArgs e)
         {
+            // The flag is set before the stop command, and also when the port is already closed,
+            // so the polling loop always ends. Frames that are already queued stay in
+            // BaseDataUintQueue.
+            CancleFlag = true;
             if (SystemClass.DebugPort.IsOpen)
             {
-                // The flag is set before the stop command so the polling loop ends. Frames that
-                // are already queued stay in BaseDataUintQueue.
-                CancleFlag = true;
                 LoadingVisable = Visibility.Visible;
                 bool stopResult = await Task.Run(() =>
                     {
@@ -403,7 +404,7 @@ namespace CyveBex.UILayer.LiveData.DataView
         /// on a pool thread.
         /// </summary>
         private volatile bool CancleFlag = false;
-        private async void RealTimeDataRefreshShow()
+        private void RealTimeDataRefreshShow()
         {
             try
             {
@@ -420,7 +421,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                             double sd = viewData.UIDataType switch
                             {
                                 "U8" => Convert.ToDouble(baseData.Data[0]),
-                                "I8" => Convert.ToDouble(baseData.Data[0]),
+                                "I8" => Convert.ToDouble((sbyte)baseData.Data[0]),
                                 "U16" => Convert.ToDouble(BitConverter.ToUInt16(baseData.Data)),
                                 "I16" => Convert.ToDouble(BitConverter.ToInt16(baseData.Data)),
                                 "U32" => Convert.ToDouble(BitConverter.ToUInt32(baseData.Data)),
@@ -439,7 +440,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                                 // The whole list is replaced rather than edited in place, so the
                                 // ErrorList setter raises a single change notification per
                                 // error-code frame.
-                                this.ErrorList = await Task.Run<BindingList<FaultCode>>(() =>
+                                this.ErrorList = Task.Run<BindingList<FaultCode>>(() =>
                                 {
                                     BindingList<FaultCode> faultCodeList = new();
                                     // Each bit of the error code selects one fault, so bit i maps
@@ -477,7 +478,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                                         }
                                     }
                                     return faultCodeList;
-                                });
+                                }).Result;
                             }
                         }
                     }

@@ -142,11 +142,12 @@ namespace CyveBex.UILayer.MiniTools.DataView
             WaitTransList.Clear();
         }
 
-        private void SendSelectSendMessage()
+        private async void SendSelectSendMessage()
         {
             try
             {
-                Task.Run(() =>
+                // Awaited, so an exception inside the task reaches the catch below.
+                await Task.Run(() =>
                 {
                     // An index of -1 means no row is selected, and an empty list leaves nothing to
                     // send.
@@ -183,15 +184,16 @@ namespace CyveBex.UILayer.MiniTools.DataView
                 WaitTransList.RemoveAt(WaitTransListSelectIdx);
             }
         }
-        private void StartSendWaitListCycle()
+        private async void StartSendWaitListCycle()
         {
             try
             {
-                Task.Run(() =>
+                await Task.Run(() =>
                 {
-                    // Makes a single pass over the queue in list order, waiting TickInterval
-                    // milliseconds after each entry, including the last one.
-                    foreach (var TheMessage in WaitTransList)
+                    // Makes a single pass over a copy of the queue in list order, waiting
+                    // TickInterval milliseconds after each entry, including the last one. Entries
+                    // removed or cleared meanwhile are still sent in this pass.
+                    foreach (var TheMessage in WaitTransList.ToList())
                     {
                         if (string.Equals(TheMessage.IsWrite, "写"))
                         {
@@ -225,11 +227,11 @@ namespace CyveBex.UILayer.MiniTools.DataView
             WaitTransList.Add(TheMessge);
         }
 
-        private void StartSendSingleMessage()
+        private async void StartSendSingleMessage()
         {
             try
             {
-                Task.Run(() =>
+                await Task.Run(() =>
                 {
                     // Address, data and type are captured once when sending starts. Edits made
                     // during a repeated send do not reach the device until sending is restarted.
@@ -293,8 +295,9 @@ namespace CyveBex.UILayer.MiniTools.DataView
             // shown to the user as no response.
             strResult = (SystemClass.SelsavanPowerProtocol.WriteData2Device(msg.ParamAdr, msg.DataType, msg.WriteData, 500) ? "写入成功!" : "无响应,请检查硬件连接!");
 
-            // The reply is written into the same ChatInfoModel object already added above, and
-            // that object is then added again with the receiver role.
+            // ChatInfoModel is a struct, so the list holds a copy of the request entry added above;
+            // the reply is written into the local value and added as a second entry with the
+            // receiver role.
             info.Message = "控制器回复:" + strResult;
             info.Role = HandyControl.Data.ChatRoleType.Receiver;
             Application.Current.Dispatcher.Invoke(() =>

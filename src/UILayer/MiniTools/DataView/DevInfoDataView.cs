@@ -113,6 +113,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
 
                 ProductType = SystemClass.SelsavanPowerProtocol.ReadData4Device(6, "STRING", 50);
                 BootVersion = SystemClass.SelsavanPowerProtocol.ReadData4Device(7, "STRING", 50);
+                VPower = SystemClass.SelsavanPowerProtocol.ReadData4Device(8, "STRING", 50);
                 Current = SystemClass.SelsavanPowerProtocol.ReadData4Device(9, "STRING", 50);
                 // Register 10 holds the factory time as a U32 count of seconds since 1970-01-01
                 // UTC; a null result means the read failed.

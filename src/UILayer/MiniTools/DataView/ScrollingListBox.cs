@@ -9,10 +9,13 @@ namespace CyveBex.UILayer.MiniTools.DataView
     {
         protected override void OnItemsChanged(System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
-            // Removals and resets carry no new items; returning here also skips the base handler
-            // for them.
+            // Removals and resets carry no new items, so there is nothing to scroll to; the base
+            // handler still runs for them.
             if (e.NewItems == null)
+            {
+                base.OnItemsChanged(e);
                 return;
+            }
 
             var count = e.NewItems.Count;
             if (count > 0)

@@ -252,7 +252,6 @@ namespace CyveBex.UILayer.MiniTools.DataView
                         int i = 0;
                         do
                         {
-                            i++;
                             if (selsavanProtocol.WriteData2Device(0x06, "U8", Convert.ToByte(temp.Nbr), 1000))
                             {
                                 foreach (ElfProcess.ElfFileInfo.SectorUintStruct Packs in temp.Packs)
@@ -260,7 +259,6 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                     int j = 0;
                                     do
                                     {
-                                        j++;
                                         // Pack offsets are shifted by 20 to form the register
                                         // address, so packs sit above the command registers used
                                         // here.
@@ -268,8 +266,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                         {
                                             AppProgCount += 1;
                                             // Integer percentage across all packs of the image;
-                                            // the clamp guards against a count above the total
-                                            // when a sector is resent.
+                                            // the clamp keeps the shown value at most 100.
                                             ProgressValue = 100 * AppProgCount / SectorTotal;
                                             if (ProgressValue > 100)
                                             {
@@ -284,7 +281,9 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                             } + (ProgressValue) + '%';
                                             break;
                                         }
-                                    } while (j <= 5);
+                                        // The counter only rises after a failed attempt, so
+                                        // it passes 5 only when all six attempts failed.
+                                    } while (++j <= 5);
                                     if (j > 5)
                                     {
                                         throw new Exception($"扇区{temp.Nbr}数据无法写入");
@@ -311,14 +310,17 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                             "tail" => $"Sector {temp.Nbr} ล้มเหลวในการเขียนโปรแกรม:",
                                             _ => throw new NotImplementedException(),
                                         };
+                                        // The whole sector is sent again, so its packs are
+                                        // counted again.
+                                        AppProgCount -= temp.Packs.Count;
                                     }
                                     else
                                     {
                                         UpgradeInfo = $"扇区{temp.Nbr}数据校验失败,重新写入中";
-                                        // The post-decrement only lowers the count after the
-                                        // percentage is computed, and only by one, regardless of
-                                        // how many packs this sector sent.
-                                        ProgressValue = 100 * AppProgCount-- / SectorTotal;
+                                        // The whole sector is sent again, so the packs it
+                                        // counted are taken back before the percentage is shown.
+                                        AppProgCount -= temp.Packs.Count;
+                                        ProgressValue = 100 * AppProgCount / SectorTotal;
                                         UpgradeInfo = "写入进度:" + (ProgressValue) + '%';
                                     }
                                 }
@@ -333,7 +335,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                     _ => throw new NotImplementedException(),
                                 };
                             }
-                        } while (i <= 5);
+                        } while (++i <= 5);
                         if (i > 5)
                         {
                             throw new Exception($"扇区{temp.Nbr}写入失败，请检查硬件并重新升级");
