@@ -175,7 +175,7 @@ namespace CyveBex.SELSAVANControl.View
                             {
                                 // Values that fit none of the branches above (for example,
                                 // negative with Min >= 0) leave the bar at its previous value.
-                                options.CircleProgressBar.Value = ((value / (options.MaxValue - options.MinValue)) * 100);
+                                options.CircleProgressBar.Value = (((value - options.MinValue) / (options.MaxValue - options.MinValue)) * 100);
                             }
                             #endregion
                         }

@@ -112,9 +112,8 @@ namespace CyveBex.SELSAVANControl.View
                         if (options != null)
                         {
                             int value = (int)arg.NewValue;
-                            // When ParValue is set before ParValueList, the index is not applied
-                            // until ParValue changes again, because setting the list only assigns
-                            // ItemsSource.
+                            // When ParValue is set before ParValueList, the list callback applies
+                            // the index once the list arrives.
                             if (options.ParValueList != null)
                             {
                                 if (value < options.ParValueList.Count && value >= 0)
@@ -136,6 +135,10 @@ namespace CyveBex.SELSAVANControl.View
                             // The same BindingList instance is used, so adding or removing items
                             // shows up in the drop-down directly.
                             options.ComboBox_ListItem.ItemsSource = options.ParValueList;
+                            // A ParValue set earlier, or kept while the list was replaced, is
+                            // selected in the new list.
+                            if (options.ParValueList != null && options.ParValue < options.ParValueList.Count && options.ParValue >= 0)
+                                options.ComboBox_ListItem.SelectedIndex = options.ParValue;
                         }
                     }));
 
@@ -165,12 +168,13 @@ namespace CyveBex.SELSAVANControl.View
 
         /// <summary>
         /// Writes the selection back to ParValue, which re-runs the ParValue callback. A clamped
-        /// out-of-range value therefore becomes the new clamped index, and clearing the selection
-        /// sets ParValue to -1.
+        /// out-of-range value therefore becomes the new clamped index. A cleared selection, as
+        /// when the list is replaced, leaves ParValue as it was.
         /// </summary>
         private void ComboBox_ListItem_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ParValue = ComboBox_ListItem.SelectedIndex;
+            if (ComboBox_ListItem.SelectedIndex >= 0)
+                ParValue = ComboBox_ListItem.SelectedIndex;
         }
 
         private void ComboBox_ListItem_DropDownClosed(object sender, EventArgs e)

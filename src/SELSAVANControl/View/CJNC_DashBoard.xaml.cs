@@ -198,14 +198,14 @@ namespace CyveBex.SELSAVANControl.View
             // Degrees per unit; the default span of 2000 gives 0.135 degrees per unit.
             double angleCount = 270 / (Maximum - Minimum);
             DoubleAnimation doubleAnimation = new DoubleAnimation(
-                Math.Abs(DashValue) * angleCount - 45
+                (DashValue - Minimum) * angleCount - 45
                 , new Duration(TimeSpan.FromMilliseconds(780)));
             
             rtPointer.BeginAnimation(RotateTransform.AngleProperty, doubleAnimation);
             
-            // Same 80% threshold as the scale, but on |DashValue| over the span rather than on the
-            // offset from Minimum, so it can disagree with the red ticks when Minimum is not 0.
-            if (Math.Abs(DashValue) / (Maximum - Minimum) >= 0.8)
+            // Same 80% threshold as the scale, on the offset from Minimum over the span, so the
+            // readout turns red where the ticks do.
+            if ((DashValue - Minimum) / (Maximum - Minimum) >= 0.8)
             {
                 DashBoardValueLabel.Foreground = new SolidColorBrush(Colors.Red);
             }

@@ -162,10 +162,11 @@ namespace CyveBex.SELSAVANControl.View
                 try
                 {
                     // Parsing failures of the text or either limit land in the catch below. That
-                    // includes empty text, a lone "-" or "1.2.3".
+                    // includes empty text, a lone "-" or "1.2.3". A limit that is not set leaves
+                    // that side open.
                     var value = Convert.ToDouble(Textbox_Value.Text.Trim());
-                    var valueMax = Convert.ToDouble(this.ParValueMax);
-                    var valueMin = Convert.ToDouble(this.ParValueMin);
+                    var valueMax = this.ParValueMax == null ? double.MaxValue : Convert.ToDouble(this.ParValueMax);
+                    var valueMin = this.ParValueMin == null ? double.MinValue : Convert.ToDouble(this.ParValueMin);
                     // Limits are inclusive. For example, with min "0" and max "100", both 0 and
                     // 100 are accepted and 100.5 is rejected.
                     if ((value < valueMin) || (value > valueMax))
