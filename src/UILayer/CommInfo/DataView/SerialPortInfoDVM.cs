@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Security.Principal;
 using GlobalClass = CyveBex.GlobalClass;
-using HandControl = HandyControl;
 using System.Configuration;
 
 namespace CyveBex.UILayer.CommInfo.DataView
@@ -100,7 +99,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
             }
             catch (Exception e)
             {
-                HandControl.Controls.MessageBox.Error(e.ToString(), "Error");
+                HandyControl.Controls.MessageBox.Error(e.ToString(), "Error");
             }
         }
         /// <summary>
@@ -136,7 +135,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
             catch (Exception ex)
             {
 
-                HandControl.Controls.MessageBox.Error(ex.ToString(), "错误");
+                HandyControl.Controls.MessageBox.Error(ex.ToString(), "错误");
             }
             finally
             {
@@ -166,7 +165,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
             }
             catch (Exception ex)
             {
-                HandControl.Controls.MessageBox.Error(ex.Message, "Error");
+                HandyControl.Controls.MessageBox.Error(ex.Message, "Error");
 
             }
             finally
@@ -221,7 +220,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
             }
             catch (Exception e)
             {
-                HandControl.Controls.MessageBox.Error(e.ToString());
+                HandyControl.Controls.MessageBox.Error(e.ToString());
             }
         }
 
