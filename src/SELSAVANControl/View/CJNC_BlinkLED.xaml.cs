@@ -41,11 +41,11 @@ namespace CyveBex.SELSAVANControl.View
         {
             get
             {
-                return (double)GetValue(ShowLEDProperty);
+                return (double)GetValue(LED_StateProperty);
             }
             set
             {
-                SetValue(ShowLEDProperty, value);
+                SetValue(LED_StateProperty, value);
             }
         }
 
@@ -65,7 +65,7 @@ namespace CyveBex.SELSAVANControl.View
         /// other value. The default of 1.0 matches the XAML fill, so no change callback is needed
         /// on startup.
         /// </summary>
-        public static readonly DependencyProperty ShowLEDProperty =
+        public static readonly DependencyProperty LED_StateProperty =
             DependencyProperty.Register("LED_State", typeof(double), typeof(CJNC_BlinkLED),
                 new PropertyMetadata(1.0d,
                     (DependencyObject e, DependencyPropertyChangedEventArgs arg) =>

@@ -33,18 +33,14 @@ namespace CyveBex.SELSAVANControl.View
             set { SetValue(DashNameProperty, value); }
         }
 
-        /// <summary>
-        /// Registered under the name "DashValue", which is what bindings and styles must use, not
-        /// "Value".
-        /// </summary>
-        public static readonly DependencyProperty ValueProperty =
+        public static readonly DependencyProperty DashValueProperty =
         DependencyProperty.Register("DashValue", typeof(double), typeof(CJNC_DashBoard),
             new PropertyMetadata(0.0,OnValuePropertyChanged));
 
         public double DashValue
         {
-            get { return (double)GetValue(ValueProperty); }
-            set { SetValue(ValueProperty, value); }
+            get { return (double)GetValue(DashValueProperty); }
+            set { SetValue(DashValueProperty, value); }
         }
 
         public static readonly DependencyProperty MinimumProperty =

@@ -14,11 +14,7 @@ namespace CyveBex.SELSAVANControl.View
             InitializeComponent();
         }
 
-        /// <summary>
-        /// Registered as "CardName" although the field is named ParNameProperty; bindings must use
-        /// "CardName".
-        /// </summary>
-        public static readonly DependencyProperty ParNameProperty =
+        public static readonly DependencyProperty CardNameProperty =
                 DependencyProperty.Register("CardName", typeof(string), typeof(CJNC_RadioCard),
                     new PropertyMetadata("CardName", (e, arg) =>
                     {
@@ -33,8 +29,8 @@ namespace CyveBex.SELSAVANControl.View
         [Category("扩展属性")]
         public string CardName
         {
-            get { return (string)GetValue(ParNameProperty); }
-            set { SetValue(ParNameProperty, value); }
+            get { return (string)GetValue(CardNameProperty); }
+            set { SetValue(CardNameProperty, value); }
         }
         /// <summary>
         /// A numeric value drives the toggle: exactly 0 is off and any other value, negative or NaN
