@@ -18,7 +18,7 @@ namespace CyveBex
                     // two HandyControl theme dictionaries sit before it, so their order must not
                     // change.
                     Application.Current.Resources.MergedDictionaries[2]
-                                               = new ResourceDictionary { Source = new Uri(@"Resources\Language\zh-cn.xaml", UriKind.Relative)};; 
+                                               = new ResourceDictionary { Source = new Uri(@"Resources\Language\zh-cn.xaml", UriKind.Relative)}; 
                     break; 
                 case "en-us": 
                     Application.Current.Resources.MergedDictionaries[2]

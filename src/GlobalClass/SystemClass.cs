@@ -2,7 +2,6 @@ using CyveBex.ThirdParty;
 using CyveBex.UILayer.CommInfo.Data;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 
 namespace CyveBex.GlobalClass
 {
@@ -29,7 +28,6 @@ namespace CyveBex.GlobalClass
         /// </summary>
         public static void AppRestart()
         {
-            Assembly assembly = Assembly.GetEntryAssembly();
             // The verbatim-free literal "\\\\" yields two backslashes in the path.
             Process.Start(Directory.GetCurrentDirectory() + "\\\\MSpeed.exe");
             System.Windows.Application.Current.Shutdown();

@@ -33,14 +33,13 @@ namespace CyveBex.ThirdParty
         /// </summary>
         private static byte[] GetByteArray(string shex)
         {
-            string[] Array = new string[shex.Length / 2];
+            string[] hexPairs = new string[shex.Length / 2];
             for (int i = 0; i < shex.Length / 2; i++)
             {
-                Array[i] = shex.Substring(i * 2, 2);
+                hexPairs[i] = shex.Substring(i * 2, 2);
             }
 
             List<byte> list = new List<byte>();
-            string[] hexPairs = Array;
             foreach (string pair in hexPairs)
             {
                 list.Add(Convert.ToByte(pair, 16));
@@ -136,12 +135,12 @@ namespace CyveBex.ThirdParty
                         // Pos 0x0120 and Cmd 0.
                         lineInfo.Len = byteArray[0];
                         lineInfo.Pos = Convert.ToUInt32(((byteArray[1] << 8) | byteArray[2]));
-                        lineInfo.Cmd = Convert.ToByte(byteArray[3]);
+                        lineInfo.Cmd = byteArray[3];
                         // Data is always 16 bytes, so a shorter record is zero-padded; a record
                         // with more than 16 data bytes makes Array.Copy throw.
                         lineInfo.Data = new byte[16];
                         Array.Copy(byteArray, 4, lineInfo.Data, 0, byteArray.Length - 5);
-                        lineInfo.Crc = Convert.ToByte(byteArray[byteArray.Length - 1]);
+                        lineInfo.Crc = byteArray[byteArray.Length - 1];
                         HexDataList.Add(lineInfo);
                     }
                 }
@@ -175,7 +174,6 @@ namespace CyveBex.ThirdParty
                         Packs = new List<ElfFileInfo.SectorUintStruct>()
                     };
                     Array.Copy(allBytes, i * SectorSize, sector.Source, 0, SectorSize);
-                    sector.Nbr = i;
                     DataList.Add(sector);
                 }
 

@@ -82,8 +82,7 @@ internal class SELSAVANCommClassicProtocol
                 {
                     for (int i = 0; i < item.Length; i++)
                     {
-                        var x = item[i];
-                        dataCollect.Add(x);
+                        dataCollect.Add(item[i]);
                     }
                 }
 
@@ -93,7 +92,7 @@ internal class SELSAVANCommClassicProtocol
                 // The first two reply bytes are the echoed address, little-endian and masked to 13
                 // bits. The status byte at index 2 must be 0 for the write to count as acknowledged.
                 if (datas != null)
-                    if ((UInt16)((UInt16)(datas[0] | (UInt16)(datas[1] << 8)) & 0x1FFF) == adr)
+                    if ((UInt16)((datas[0] | (datas[1] << 8)) & 0x1FFF) == adr)
                         if ((datas[2] == 0))
                         {
                             result = true;
@@ -164,8 +163,7 @@ internal class SELSAVANCommClassicProtocol
                 {
                     for (int i = 0; i < item.Length; i++)
                     {
-                        var x = item[i];
-                        dataCollect.Add(x);
+                        dataCollect.Add(item[i]);
                     }
                 }
 
@@ -273,8 +271,8 @@ internal class SELSAVANCommClassicProtocol
                     "I8" => ((sbyte)response[0]),
                     "U16" => (BitConverter.ToUInt16(response)),
                     "I16" => (BitConverter.ToInt16(response)),
-                    "U32" => (UInt32)(BitConverter.ToUInt32(response)),
-                    "I32" => (Int32)(BitConverter.ToInt32(response)),
+                    "U32" => BitConverter.ToUInt32(response),
+                    "I32" => BitConverter.ToInt32(response),
                     "FLOAT" => BitConverter.ToInt16(response),
                     "STRING" => Encoding.Default.GetString(response),
                     _ => throw new NotImplementedException()

@@ -416,7 +416,6 @@ namespace CyveBex.UILayer.LiveData.DataView
                         // discarded.
                         if (this.LiveDataDictionary.TryGetValue(baseData.Adress, out CJNC_DataViewModel? viewData))
                         {
-                            CJNC_DataViewModel d = viewData;
                             //显示数据
                             double sd = viewData.UIDataType switch
                             {
@@ -433,7 +432,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                             // raw = K * value + B. For example, with K = 10 and B = 0, a raw 150
                             // shows as 15. Ratio_K must never be zero, or the result is infinite
                             // or NaN.
-                            d.Value = (sd - viewData.Ratio_B) / viewData.Ratio_K;
+                            viewData.Value = (sd - viewData.Ratio_B) / viewData.Ratio_K;
                             //故障列表显示
                             if (viewData.Adress == MCErrorCode.Adress)
                             {
