@@ -32,7 +32,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
         private readonly UpgradeData sUpgradeData = new();
         private readonly Dictionary<string, Action> CmdDic = [];
         private readonly ElfProcess ElfReader = new();
-        private bool UpgradeRuning;
+        private bool UpgradeRunning;
         public UpgradeDataView()
         {
             // The keys must match the command parameter strings sent by the page's buttons
@@ -54,12 +54,12 @@ namespace CyveBex.UILayer.MiniTools.DataView
         /// Counts data packs across all sectors, which is the denominator for write progress. An
         /// empty list gives 0.
         /// </summary>
-        private int GetListPacks(List<ElfProcess.ElfFileInfo.SectorDataStruct> List)
+        private int GetListPacks(List<ElfProcess.ElfFileInfo.SectorDataStruct> sectors)
         {
             int Count = 0;
-            foreach (ElfProcess.ElfFileInfo.SectorDataStruct temp in List)
+            foreach (ElfProcess.ElfFileInfo.SectorDataStruct sector in sectors)
             {
-                foreach (ElfProcess.ElfFileInfo.SectorUintStruct Packs in temp.Packs)
+                foreach (ElfProcess.ElfFileInfo.SectorUintStruct pack in sector.Packs)
                 {
                     Count++;
                 }
@@ -124,11 +124,11 @@ namespace CyveBex.UILayer.MiniTools.DataView
         {
             // The flag stops a second button press from starting a parallel upgrade on the same
             // port; Run clears it in its finally block.
-            if (UpgradeRuning)
+            if (UpgradeRunning)
             {
                 return;
             }
-            UpgradeRuning = true;
+            UpgradeRunning = true;
             Task.Run(Run);
         }
         /// <summary>
@@ -190,10 +190,10 @@ namespace CyveBex.UILayer.MiniTools.DataView
                     }
                 }
                 SystemClass.DebugPort.ClearBuffer();
-                ushort? bootVeify = selsavanProtocol.ReadData4Device(0x00, "U16") ?? throw new Exception("Bootloader连接失败");
+                ushort? bootVerify = selsavanProtocol.ReadData4Device(0x00, "U16") ?? throw new Exception("Bootloader连接失败");
                 // 0xEF76 is the identity value expected from the bootloader; any other reply stops
                 // the upgrade before anything is erased.
-                if (bootVeify is not 0xEF76)
+                if (bootVerify is not 0xEF76)
                 {
                     throw new Exception("Bootloader连接失败");
                 }
@@ -243,8 +243,8 @@ namespace CyveBex.UILayer.MiniTools.DataView
                         throw new Exception("应用数据异常，请检查导入的固件包");
                     }
                     int AppProgCount = 0;
-                    int SectorTotal = GetListPacks(UpgradePack);
-                    foreach (ElfProcess.ElfFileInfo.SectorDataStruct temp in UpgradePack)
+                    int PackTotal = GetListPacks(UpgradePack);
+                    foreach (ElfProcess.ElfFileInfo.SectorDataStruct sector in UpgradePack)
                     {
                         // Each sector is tried up to six times: select it, send all its packs,
                         // send its CRC, then ask to program it. A successful program breaks out;
@@ -252,9 +252,9 @@ namespace CyveBex.UILayer.MiniTools.DataView
                         int i = 0;
                         do
                         {
-                            if (selsavanProtocol.WriteData2Device(0x06, "U8", Convert.ToByte(temp.Nbr), 1000))
+                            if (selsavanProtocol.WriteData2Device(0x06, "U8", Convert.ToByte(sector.Nbr), 1000))
                             {
-                                foreach (ElfProcess.ElfFileInfo.SectorUintStruct Packs in temp.Packs)
+                                foreach (ElfProcess.ElfFileInfo.SectorUintStruct pack in sector.Packs)
                                 {
                                     int j = 0;
                                     do
@@ -262,12 +262,12 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                         // Pack offsets are shifted by 20 to form the register
                                         // address, so packs sit above the command registers used
                                         // here.
-                                        if (selsavanProtocol.WriteData2Device(Convert.ToUInt16(Packs.Offset + 20), "ARRAY", Packs.Data, 1000))
+                                        if (selsavanProtocol.WriteData2Device(Convert.ToUInt16(pack.Offset + 20), "ARRAY", pack.Data, 1000))
                                         {
                                             AppProgCount += 1;
                                             // Integer percentage across all packs of the image;
                                             // the clamp keeps the shown value at most 100.
-                                            ProgressValue = 100 * AppProgCount / SectorTotal;
+                                            ProgressValue = 100 * AppProgCount / PackTotal;
                                             if (ProgressValue > 100)
                                             {
                                                 ProgressValue = 100;
@@ -286,17 +286,17 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                     } while (++j <= 5);
                                     if (j > 5)
                                     {
-                                        throw new Exception($"扇区{temp.Nbr}数据无法写入");
+                                        throw new Exception($"扇区{sector.Nbr}数据无法写入");
                                     }
                                 }
-                                if (temp.Source is null || temp.Source.Length == 0)
+                                if (sector.Source is null || sector.Source.Length == 0)
                                 {
                                     throw new Exception("应用扇区数据异常,请检查导入的固件包");
                                 }
                                 else
                                 {
                                     // The CRC covers the whole sector source, not each pack.
-                                    ushort CalculCheck = BootCRC16Check(temp.Source, temp.Source.Length);
+                                    ushort CalculCheck = BootCRC16Check(sector.Source, sector.Source.Length);
                                     if (selsavanProtocol.WriteData2Device(0x07, "U16", CalculCheck, 1000))
                                     {
                                         if (selsavanProtocol.WriteData2Device(0x08, "U16", (byte)1, 1000))
@@ -305,22 +305,22 @@ namespace CyveBex.UILayer.MiniTools.DataView
                                         }
                                         UpgradeInfo = SystemClass.LanguageSelect switch
                                         {
-                                            "zh-cn" => $"扇区{temp.Nbr}编程失败",
-                                            "en-us" => $"Sector{temp.Nbr}Programing Fail",
-                                            "tail" => $"Sector {temp.Nbr} ล้มเหลวในการเขียนโปรแกรม:",
+                                            "zh-cn" => $"扇区{sector.Nbr}编程失败",
+                                            "en-us" => $"Sector{sector.Nbr}Programing Fail",
+                                            "tail" => $"Sector {sector.Nbr} ล้มเหลวในการเขียนโปรแกรม:",
                                             _ => throw new NotImplementedException(),
                                         };
                                         // The whole sector is sent again, so its packs are
                                         // counted again.
-                                        AppProgCount -= temp.Packs.Count;
+                                        AppProgCount -= sector.Packs.Count;
                                     }
                                     else
                                     {
-                                        UpgradeInfo = $"扇区{temp.Nbr}数据校验失败,重新写入中";
+                                        UpgradeInfo = $"扇区{sector.Nbr}数据校验失败,重新写入中";
                                         // The whole sector is sent again, so the packs it
                                         // counted are taken back before the percentage is shown.
-                                        AppProgCount -= temp.Packs.Count;
-                                        ProgressValue = 100 * AppProgCount / SectorTotal;
+                                        AppProgCount -= sector.Packs.Count;
+                                        ProgressValue = 100 * AppProgCount / PackTotal;
                                         UpgradeInfo = "写入进度:" + (ProgressValue) + '%';
                                     }
                                 }
@@ -329,16 +329,16 @@ namespace CyveBex.UILayer.MiniTools.DataView
                             {
                                 UpgradeInfo = SystemClass.LanguageSelect switch
                                 {
-                                    "zh-cn" => $"扇区{temp.Nbr}选择失败",
-                                    "en-us" => $"Sector{temp.Nbr}Select Fail",
-                                    "tail" => $"Sector {temp.Nbr} การเลือกล้มเหลว:",
+                                    "zh-cn" => $"扇区{sector.Nbr}选择失败",
+                                    "en-us" => $"Sector{sector.Nbr}Select Fail",
+                                    "tail" => $"Sector {sector.Nbr} การเลือกล้มเหลว:",
                                     _ => throw new NotImplementedException(),
                                 };
                             }
                         } while (++i <= 5);
                         if (i > 5)
                         {
-                            throw new Exception($"扇区{temp.Nbr}写入失败，请检查硬件并重新升级");
+                            throw new Exception($"扇区{sector.Nbr}写入失败，请检查硬件并重新升级");
                         }
                     }
                     // Tells the bootloader to start the new application; the upgrade only counts
@@ -367,7 +367,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
                 // Runs on success and failure alike, so the normal protocol always gets the port
                 // back and another upgrade can start.
                 SystemClass.SelsavanPowerProtocol.StartAnalyseTask();
-                UpgradeRuning = false;
+                UpgradeRunning = false;
             }
         }
     }
