@@ -26,8 +26,8 @@ namespace CyveBex.UILayer.CommInfo.Data
         public bool IsOpen;//串口是否被开启
 
         public string PortName;
-        public int BuadRate;
-        public List<string> LoaclPortNames;//表示本地可供选择的串口号
+        public int BaudRate;
+        public List<string> LocalPortNames;//表示本地可供选择的串口号
         public int UploadByteSpd;
         public int DownloadByteSpd;
         public SerialportBase()
@@ -55,7 +55,7 @@ namespace CyveBex.UILayer.CommInfo.Data
         /// 打开电脑串口
         /// </summary>
         /// <param name="Name">表示指定要打开的串口名</param>
-        public bool OpenDevice(string Name, int BuadRate)
+        public bool OpenDevice(string Name, int BaudRate)
         {
             // An empty or unknown name is not rejected here; SerialPort throws on it instead.
             if (Name == null)
@@ -72,7 +72,7 @@ namespace CyveBex.UILayer.CommInfo.Data
                 System.Threading.Thread.Sleep(100);
             }
             SPort.PortName = Name;
-            SPort.BaudRate = BuadRate;
+            SPort.BaudRate = BaudRate;
             // A threshold of 1 raises DataReceived for every arriving byte batch, so packets may
             // be split across several queue entries.
             SPort.ReceivedBytesThreshold = 1;

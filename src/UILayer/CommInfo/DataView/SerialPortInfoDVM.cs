@@ -43,14 +43,14 @@ namespace CyveBex.UILayer.CommInfo.DataView
             // SetProperty writes straight into the shared DebugPort field by reference.
             set { SetProperty(ref GlobalClass.SystemClass.DebugPort.PortName, value); }
         }
-        public int BuadRate
+        public int BaudRate
         {
-            get { return GlobalClass.SystemClass.DebugPort.BuadRate; }
-            set { SetProperty(ref GlobalClass.SystemClass.DebugPort.BuadRate, value); }
+            get { return GlobalClass.SystemClass.DebugPort.BaudRate; }
+            set { SetProperty(ref GlobalClass.SystemClass.DebugPort.BaudRate, value); }
         }
         BindingList<string> languageSelectSource = new BindingList<string>() { "中文", "English", "ภาษาไทย" };
 
-        public List<string> LocalPortNames { get => GlobalClass.SystemClass.DebugPort.LoaclPortNames; set => SetProperty(ref GlobalClass.SystemClass.DebugPort.LoaclPortNames, value); }
+        public List<string> LocalPortNames { get => GlobalClass.SystemClass.DebugPort.LocalPortNames; set => SetProperty(ref GlobalClass.SystemClass.DebugPort.LocalPortNames, value); }
         public BindingList<string> LanguageSource { get => languageSelectSource; set => SetProperty(ref languageSelectSource, value); }
         public int LanguageSelectIndex { get => languageSelectIndex; set => SetProperty(ref languageSelectIndex, value); }
         private bool isEnable = false;
@@ -150,7 +150,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
 
             try
             {
-                // Speed is always 115200; the BuadRate property is not used here.
+                // Speed is always 115200; the BaudRate property is not used here.
                 if (GlobalClass.SystemClass.DebugPort.OpenDevice(PortName, 115200))
                 {
                     IsEnable = true;
@@ -195,10 +195,10 @@ namespace CyveBex.UILayer.CommInfo.DataView
                         "tail" => "การเปลี่ยนแปลงในการตั้งค่าภาษาจะมีผลก็ต่อเมื่อซอฟต์แวร์รีสตาร์ทเท่านั้น คุณรีสตาร์ทใหม่หรือไม่?",
                         _ => throw new NotSupportedException(GlobalClass.SystemClass.LanguageSelect),
                     };
-                    System.Configuration.Configuration cfa = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
+                    System.Configuration.Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
                     // The key must already exist in the config file, or element is null and
                     // assigning its Value throws.
-                    KeyValueConfigurationElement element = cfa.AppSettings.Settings["userLanguage"];
+                    KeyValueConfigurationElement element = config.AppSettings.Settings["userLanguage"];
                     // Mapping must stay the inverse of the one in the constructor.
                     element.Value = LanguageSelectIndex switch
                     {
@@ -208,7 +208,7 @@ namespace CyveBex.UILayer.CommInfo.DataView
                         _ => throw new NotSupportedException(LanguageSelectIndex.ToString()),
                     };
                     //对修改的语言字段进行保存
-                    cfa.Save(ConfigurationSaveMode.Modified);
+                    config.Save(ConfigurationSaveMode.Modified);
                     // Refresh so later AppSettings reads see the saved value without restarting.
                     ConfigurationManager.RefreshSection("appSettings");
                     if (SELSAVANMessagebox.Show(RemindText, "Tip") == true)

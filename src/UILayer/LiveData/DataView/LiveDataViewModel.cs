@@ -260,7 +260,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                 //设置需要显示的数据列表数据
                 if (!await Task.Run<bool>(() =>
                     {
-                        int sendConut = 0;
+                        int sendCount = 0;
                         foreach (var item in LiveDataDictionary)
                         {
                             // This byte count has to match the decode switch in
@@ -278,9 +278,9 @@ namespace CyveBex.UILayer.LiveData.DataView
                                 "FLOAT" => 2,
                                 _ => throw new NotImplementedException()
                             };
-                            if (SystemClass.SelsavanPowerProtocol.SetRealTimeDataConfig(item.Key, dataLen, 100)) { sendConut++; }
+                            if (SystemClass.SelsavanPowerProtocol.SetRealTimeDataConfig(item.Key, dataLen, 100)) { sendCount++; }
                         }
-                        return sendConut == LiveDataDictionary.Count;
+                        return sendCount == LiveDataDictionary.Count;
                     }))
                 {
                     switch (SystemClass.LanguageSelect)
@@ -319,13 +319,13 @@ namespace CyveBex.UILayer.LiveData.DataView
                     // This runs on a pool thread. The binding gets the change notification from a
                     // background thread.
                     LoadingVisable = Visibility.Hidden;
-                    // This polls until CancleFlag is set by the unload handler. Each call of
+                    // This polls until CancelFlag is set by the unload handler. Each call of
                     // RealTimeDataRefreshShow finishes before the next, so fault lists are built in
                     // frame order. It only sleeps when the queue is empty.
                     do
                     {
                         RealTimeDataRefreshShow();
-                    } while (!CancleFlag);
+                    } while (!CancelFlag);
                 });
             }
             catch (Exception ex)
@@ -358,7 +358,7 @@ namespace CyveBex.UILayer.LiveData.DataView
         {
             if(SystemClass.DebugPort.IsOpen)
             {
-                CancleFlag = false;
+                CancelFlag = false;
                 LoadingVisable = Visibility.Visible;
                 StartLiveShow();
             }
@@ -369,7 +369,7 @@ namespace CyveBex.UILayer.LiveData.DataView
             // The flag is set before the stop command, and also when the port is already closed,
             // so the polling loop always ends. Frames that are already queued stay in
             // BaseDataUintQueue.
-            CancleFlag = true;
+            CancelFlag = true;
             if (SystemClass.DebugPort.IsOpen)
             {
                 LoadingVisable = Visibility.Visible;
@@ -403,7 +403,7 @@ namespace CyveBex.UILayer.LiveData.DataView
         /// The flag is volatile because it is written on the UI thread and read by the polling loop
         /// on a pool thread.
         /// </summary>
-        private volatile bool CancleFlag = false;
+        private volatile bool CancelFlag = false;
         private void RealTimeDataRefreshShow()
         {
             try
@@ -417,7 +417,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                         if (this.LiveDataDictionary.TryGetValue(baseData.Adress, out CJNC_DataViewModel? viewData))
                         {
                             //显示数据
-                            double sd = viewData.UIDataType switch
+                            double rawValue = viewData.UIDataType switch
                             {
                                 "U8" => Convert.ToDouble(baseData.Data[0]),
                                 "I8" => Convert.ToDouble((sbyte)baseData.Data[0]),
@@ -432,7 +432,7 @@ namespace CyveBex.UILayer.LiveData.DataView
                             // raw = K * value + B. For example, with K = 10 and B = 0, a raw 150
                             // shows as 15. Ratio_K must never be zero, or the result is infinite
                             // or NaN.
-                            viewData.Value = (sd - viewData.Ratio_B) / viewData.Ratio_K;
+                            viewData.Value = (rawValue - viewData.Ratio_B) / viewData.Ratio_K;
                             //故障列表显示
                             if (viewData.Adress == MCErrorCode.Adress)
                             {

@@ -28,7 +28,7 @@ namespace CyveBex.UILayer.MainPage.DataView
         {
             // Load messages arrive on the "ComLoad" token as "upload$download", for example
             // "40$60".
-            WeakReferenceMessenger.Default.Register<string, string>(this, "ComLoad", ShowSerialPoarLoad);
+            WeakReferenceMessenger.Default.Register<string, string>(this, "ComLoad", ShowSerialPortLoad);
             SideButtonCommnd = new RelayCommand<string>((param) =>
             {
                 // Unknown or null keys leave the current page unchanged.
@@ -41,7 +41,7 @@ namespace CyveBex.UILayer.MainPage.DataView
         private void ShowUpgradeInfo(object recipient, string message)
         {
         }
-        private void ShowSerialPoarLoad(object recipient, string message)
+        private void ShowSerialPortLoad(object recipient, string message)
         {
             string[] Parameter = message.Split('$');
             // Any message without exactly two parts is ignored; non-numeric parts make
