@@ -9,9 +9,9 @@ namespace CyveBex
         public MainWindow()
         {
             this.InitializeComponent();
-            String browserType= GlobalClass.SystemClass.LanguageSelect;
+            String language= GlobalClass.SystemClass.LanguageSelect;
             // Any value other than these three keeps the zh-cn dictionary loaded by App.xaml.
-            switch(browserType)
+            switch(language)
             {
                 case "zh-cn": 
                     // Index 2 is the third merged dictionary in App.xaml, the language file; the

@@ -192,9 +192,9 @@ namespace CyveBex.SELSAVANControl.View
         private void DrawAngle()
         {
             // Degrees per unit; the default span of 2000 gives 0.135 degrees per unit.
-            double angleCount = 270 / (Maximum - Minimum);
+            double degreesPerUnit = 270 / (Maximum - Minimum);
             DoubleAnimation doubleAnimation = new DoubleAnimation(
-                (DashValue - Minimum) * angleCount - 45
+                (DashValue - Minimum) * degreesPerUnit - 45
                 , new Duration(TimeSpan.FromMilliseconds(780)));
             
             rtPointer.BeginAnimation(RotateTransform.AngleProperty, doubleAnimation);

@@ -19,89 +19,89 @@ namespace CyveBex.UILayer.MiniTools.DataView
     {
         private readonly Dictionary<string, Action> BtnTrgEventDic;
 
-        private readonly DebugerHelperData DataModel_model = new DebugerHelperData();
+        private readonly DebugerHelperData DataModel = new DebugerHelperData();
         public ushort Adress
         {
-            get { return DataModel_model.Adress; }
-            set { SetProperty(ref DataModel_model.Adress, value); }
+            get { return DataModel.Adress; }
+            set { SetProperty(ref DataModel.Adress, value); }
         }
 
         public int DataTypeIndex
         {
-            get { return DataModel_model.DataTypeIndex; }
-            set { SetProperty(ref DataModel_model.DataTypeIndex, value); }
+            get { return DataModel.DataTypeIndex; }
+            set { SetProperty(ref DataModel.DataTypeIndex, value); }
         }
 
         public System.Collections.Generic.List<string> DataTypeList
         {
-            get { return DataModel_model.DataTypeList; }
-            set { SetProperty(ref DataModel_model.DataTypeList, value); }
+            get { return DataModel.DataTypeList; }
+            set { SetProperty(ref DataModel.DataTypeList, value); }
         }
 
         public dynamic Data
         {
-            get { return DataModel_model.Data; }
-            set { SetProperty(ref DataModel_model.Data, value); }
+            get { return DataModel.Data; }
+            set { SetProperty(ref DataModel.Data, value); }
         }
         public bool IsWriteCMD
         {
-            get { return DataModel_model.IsWriteCMD; }
-            set { SetProperty(ref DataModel_model.IsWriteCMD, value); }
+            get { return DataModel.IsWriteCMD; }
+            set { SetProperty(ref DataModel.IsWriteCMD, value); }
         }
 
         public int TickInterval
         {
-            get { return DataModel_model.TickInterval; }
-            set { SetProperty(ref DataModel_model.TickInterval, value); }
+            get { return DataModel.TickInterval; }
+            set { SetProperty(ref DataModel.TickInterval, value); }
         }
 
         public bool IsContinuationSend
         {
-            get { return DataModel_model.IsContinuationSend; }
-            set { SetProperty(ref DataModel_model.IsContinuationSend, value); }
+            get { return DataModel.IsContinuationSend; }
+            set { SetProperty(ref DataModel.IsContinuationSend, value); }
         }
         public bool IsHexShowMsg
         {
-            get { return DataModel_model.IsHexShowMsg; }
-            set { SetProperty(ref DataModel_model.IsHexShowMsg, value); }
+            get { return DataModel.IsHexShowMsg; }
+            set { SetProperty(ref DataModel.IsHexShowMsg, value); }
         }
         public BindingList<MessageInfoType> WaitTransList
         {
-            get { return DataModel_model.WaitTransList; }
-            set { SetProperty(ref DataModel_model.WaitTransList, value); }
+            get { return DataModel.WaitTransList; }
+            set { SetProperty(ref DataModel.WaitTransList, value); }
         }
         public int WaitTransListSelectIdx
         {
-            get { return DataModel_model.WaitTransListSelectIdx; }
-            set { SetProperty(ref DataModel_model.WaitTransListSelectIdx, value); }
+            get { return DataModel.WaitTransListSelectIdx; }
+            set { SetProperty(ref DataModel.WaitTransListSelectIdx, value); }
         }
 
         public int TxCount
         {
-            get { return DataModel_model.TxCount; }
-            set { SetProperty(ref DataModel_model.TxCount, value); }
+            get { return DataModel.TxCount; }
+            set { SetProperty(ref DataModel.TxCount, value); }
         }
         public int RxCount
         {
-            get { return DataModel_model.RxCount; }
-            set { SetProperty(ref DataModel_model.RxCount, value); }
+            get { return DataModel.RxCount; }
+            set { SetProperty(ref DataModel.RxCount, value); }
         }
 
         public CommunityToolkit.Mvvm.Input.RelayCommand<string> ButtonCommnd
         {
-            get { return DataModel_model.ButtonCommnd; }
-            set { SetProperty(ref DataModel_model.ButtonCommnd, value); }
+            get { return DataModel.ButtonCommnd; }
+            set { SetProperty(ref DataModel.ButtonCommnd, value); }
         }
 
         public BindingList<ChatInfoModel> ChatInfos
         {
             get
             {
-                return DataModel_model.ChatInfos;
+                return DataModel.ChatInfos;
             }
             set
             {
-                SetProperty(ref DataModel_model.ChatInfos, value);
+                SetProperty(ref DataModel.ChatInfos, value);
             }
         }
 
@@ -217,14 +217,14 @@ namespace CyveBex.UILayer.MiniTools.DataView
         {
             // Captures the current address, data, data type and direction as one queue entry.
             // Later edits to the input fields do not change entries already queued.
-            MessageInfoType TheMessge = new MessageInfoType
+            MessageInfoType TheMessage = new MessageInfoType
             {
                 ParamAdr = Adress,
                 IsWrite = IsWriteCMD ? "写" : "读",
                 WriteData = Data,
                 DataType = DataTypeList[DataTypeIndex]
             };
-            WaitTransList.Add(TheMessge);
+            WaitTransList.Add(TheMessage);
         }
 
         private async void StartSendSingleMessage()
@@ -235,7 +235,7 @@ namespace CyveBex.UILayer.MiniTools.DataView
                 {
                     // Address, data and type are captured once when sending starts. Edits made
                     // during a repeated send do not reach the device until sending is restarted.
-                    MessageInfoType TheMessge = new MessageInfoType
+                    MessageInfoType TheMessage = new MessageInfoType
                     {
                         ParamAdr = Adress,
                         IsWrite = IsWriteCMD ? "写" : "读",
@@ -251,12 +251,12 @@ namespace CyveBex.UILayer.MiniTools.DataView
                         // the captured entry.
                         if (IsWriteCMD)
                         {
-                            DebugWriteCMDMessage(TheMessge);
+                            DebugWriteCMDMessage(TheMessage);
 
                         }
                         else
                         {
-                            DebugReadCMDMessage(TheMessge);
+                            DebugReadCMDMessage(TheMessage);
                         }
                         Thread.Sleep(TickInterval);
                     } while (IsContinuationSend);

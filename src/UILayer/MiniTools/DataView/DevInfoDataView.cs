@@ -122,12 +122,12 @@ namespace CyveBex.UILayer.MiniTools.DataView
                 {
                     // Seconds times 10,000,000 gives 100 ns ticks, and 621355968000000000 is the
                     // tick count of 1970-01-01, so 0 maps to that date and 86400 to the next day.
-                    long timeStampLong = (long)timeStamp * 10000000 + 621355968000000000;
-                    var dateCT = new System.DateTime(timeStampLong);
+                    long ticks = (long)timeStamp * 10000000 + 621355968000000000;
+                    var date = new System.DateTime(ticks);
                     // The DateTime is built with unspecified kind, which ToLocalTime treats as
                     // UTC, so the shown date follows the local time zone.
-                    dateCT = dateCT.ToLocalTime();
-                    FactoryTime = dateCT.ToShortDateString();
+                    date = date.ToLocalTime();
+                    FactoryTime = date.ToShortDateString();
                 }
                 else
                 {
