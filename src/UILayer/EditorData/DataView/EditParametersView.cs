@@ -21,7 +21,7 @@ namespace CyveBex.UILayer.EditorData.DataView
     /// </summary>
     class EditParametersView : ObservableObject
     {
-        #region Varaibale Declare
+        #region Variable Declare
         #region MotorDataViewModel
         private MotorData Motor = new MotorData();
         #endregion
@@ -86,7 +86,7 @@ namespace CyveBex.UILayer.EditorData.DataView
 
         //记录OptionTabview的选项位置
         private int tabSelectIndex;
-        #endregion Varaibale Declar
+        #endregion Variable Declare
 
         #region Properties
         #region MotorDataViewModel

@@ -12,7 +12,8 @@ namespace CyveBex.UILayer.MiniTools.Data
     internal class SelfLearnData
     {
         /// <summary>
-        /// Step names in order; StepIndex is meant to index this array, from 0 to 5.
+        /// State names in order; the learning state read from register 160 indexes this array, from
+        /// 0 to 5.
         /// </summary>
         public readonly string[] LEARNING_STATE = {"WAITING","VECTOR_POLLING_ING","VECTOR_POLLING_OVER",
                                                      "ROTATE_WORK_ING","ROTATE_WORK_OVER","LEARN_PARA_SAVE"};
