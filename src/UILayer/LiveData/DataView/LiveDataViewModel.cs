@@ -439,45 +439,42 @@ namespace CyveBex.UILayer.LiveData.DataView
                                 // The whole list is replaced rather than edited in place, so the
                                 // ErrorList setter raises a single change notification per
                                 // error-code frame.
-                                this.ErrorList = Task.Run<BindingList<FaultCode>>(() =>
+                                BindingList<FaultCode> faultCodeList = new();
+                                // Each bit of the error code selects one fault, so bit i maps
+                                // to row i of the language's fault table. Bits beyond the
+                                // table's Count are ignored. Convert.ToUInt32 rounds the
+                                // double and throws on a negative value; that exception is
+                                // swallowed by the outer catch and the list is left unchanged.
+                                var pvalue = Convert.ToUInt32(viewData.Value);
+                                BindingList<string[]> errorDict;
+                                switch (SystemClass.LanguageSelect)
                                 {
-                                    BindingList<FaultCode> faultCodeList = new();
-                                    // Each bit of the error code selects one fault, so bit i maps
-                                    // to row i of the language's fault table. Bits beyond the
-                                    // table's Count are ignored. Convert.ToUInt32 rounds the
-                                    // double and throws on a negative value; that exception is
-                                    // swallowed by the outer catch and the list is left unchanged.
-                                    var pvalue = Convert.ToUInt32(viewData.Value);
-                                    BindingList<string[]> errorDict;
-                                    switch (SystemClass.LanguageSelect)
+                                    case "zh-cn":
+                                        errorDict = this.LiveData.FaultCodeDict_zh;
+                                        break;
+                                    case "en-us":
+                                        errorDict = this.LiveData.FaultCodeDict_en;
+                                        break;
+                                    case "tail":
+                                        errorDict = this.LiveData.FaultCodeDict_tail;
+                                        break;
+                                    default:
+                                        throw new NotImplementedException();
+                                }
+                                for (int i = 0; i < errorDict.Count; i++)
+                                {
+                                    // For example, pvalue 5 (binary 101) adds rows 0 and 2.
+                                    if ((pvalue >> i & 1) == 1)
                                     {
-                                        case "zh-cn":
-                                            errorDict = this.LiveData.FaultCodeDict_zh;
-                                            break;
-                                        case "en-us":
-                                            errorDict = this.LiveData.FaultCodeDict_en;
-                                            break;
-                                        case "tail":
-                                            errorDict = this.LiveData.FaultCodeDict_tail;
-                                            break;
-                                        default:
-                                            throw new NotImplementedException();
-                                    }
-                                    for (int i = 0; i < errorDict.Count; i++)
-                                    {
-                                        // For example, pvalue 5 (binary 101) adds rows 0 and 2.
-                                        if ((pvalue >> i & 1) == 1)
+                                        FaultCode fc = new()
                                         {
-                                            FaultCode fc = new()
-                                            {
-                                                Name = errorDict[i][0],
-                                                Description = errorDict[i][1],
-                                            };
-                                            faultCodeList.Add(fc);
-                                        }
+                                            Name = errorDict[i][0],
+                                            Description = errorDict[i][1],
+                                        };
+                                        faultCodeList.Add(fc);
                                     }
-                                    return faultCodeList;
-                                }).Result;
+                                }
+                                this.ErrorList = faultCodeList;
                             }
                         }
                     }
