@@ -65,8 +65,8 @@ public class Controller : IDisposable
     private byte[] Sector;
     private int SectorNumber = -1;
     private bool SectorChecked;
+    private bool InBootloader;
 
-    public bool InBootloader { get; private set; }
     /// <summary>
     /// 引导程序写入的固件映像
     /// </summary>

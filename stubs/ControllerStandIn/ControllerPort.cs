@@ -1,4 +1,4 @@
-// 控制器替身的进程内“串口”：成员与 SerialportBase 相同，测试像程序接 DebugPort 一样把协议接到这里。
+// 控制器替身的进程内“串口”：成员与 SerialportBase 的同名成员相同，测试像程序接 DebugPort 一样把协议接到这里。
 using System.Collections.Concurrent;
 
 namespace ControllerStandIn;
@@ -23,16 +23,6 @@ public class ControllerPort
     public bool ReadData(out byte[] Data)
     {
         if (RxQueue.TryDequeue(out Data))
-        {
-            return true;
-        }
-        Data = Array.Empty<byte>();
-        return false;
-    }
-
-    public bool PeekData(out byte[] Data)
-    {
-        if (RxQueue.TryPeek(out Data))
         {
             return true;
         }
